@@ -32,6 +32,7 @@ public class HitGoalkeeper : MonoBehaviour {
 				StayBugPos = false;
 			GetComponent<Shoot>().isGetKey = false;
 					m_gameManager.GetComponent<GameManager> ().badShot = true;
+					isMiss = true;
 			}
 		}
 		void OnCollisionEnter(Collision other){

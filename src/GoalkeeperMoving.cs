@@ -7,7 +7,7 @@ public class GoalkeeperMoving : MonoBehaviour {
 	Transform m_transform;
 	public float speed_x;
 	private float timer;
-	private bool flag;
+	private bool isTurnedDown;
 	private bool isDead;
 	public bool isMoving;
 	private Vector3 startPos_x;
@@ -17,7 +17,7 @@ public class GoalkeeperMoving : MonoBehaviour {
 	}
 	void Update () {
 	
-		if (flag){
+		if (isTurnedDown){
 			TurnDownForPerson();
 		}
 		if (isMoving) {
@@ -32,10 +32,10 @@ public class GoalkeeperMoving : MonoBehaviour {
 	void OnCollisionEnter(Collision other){
 		if (other.collider.tag == "Ball"){
 			isDead = true;
-			// flag lets the parent tip over only once; TurnDownForPerson stands it back up after
-			// 0.5 s.
-			if (isDead && !flag){
-				flag = true;
+			// isTurnedDown lets the parent tip over only once; TurnDownForPerson stands it back
+			// up after 0.5 s.
+			if (isDead && !isTurnedDown){
+				isTurnedDown = true;
 				m_transform.parent.transform.Rotate(90,0,0);
 			}
 		}
@@ -44,7 +44,7 @@ public class GoalkeeperMoving : MonoBehaviour {
 		timer+=Time.deltaTime;
 		if (timer>=0.5f){
 				m_transform.parent.transform.Rotate(-90,0,0);
-				flag = false;
+				isTurnedDown = false;
 				timer = 0;
 				isDead = false;
 		}

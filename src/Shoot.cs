@@ -14,7 +14,7 @@ public class Shoot : MonoBehaviour {
 		ConstantForce _constForce;
 
 
-	private int i=1;
+	private int pointIndex=1;
 	private float endtimer = 0.01f;
 	void Awake(){
 				m_transform = GetComponent<Transform> ();
@@ -45,12 +45,12 @@ public class Shoot : MonoBehaviour {
 					// Walks _contain points 1-100, so _contain needs 101 entries. World x takes
 					// the curve's y, and height is left to physics. timer also grows at the top of
 					// this method.
-					if (timer>=endtimer && i<101){
+					if (timer>=endtimer && pointIndex<101){
 						m_transform.position = 
-							new Vector3 (_myBezier._contain[i].y,
+							new Vector3 (_myBezier._contain[pointIndex].y,
 						             transform.position.y,
-						             _myBezier._contain[i].z); 
-						i++;
+						             _myBezier._contain[pointIndex].z); 
+						pointIndex++;
 						timer = 0;
 					}
 				}

@@ -189,11 +189,10 @@ public static class Application {
 public class AudioClip : Object { }
 
 public class AudioSource : Component {
-	public bool isPlaying;
-	// The clips played since the screen last read them.
+	// The clips played since the screen last read them; the music's Play and Stop are heard by no one here.
 	public readonly List<string> played = new List<string>();
-	public void Play(){ isPlaying = true; }
-	public void Stop(){ isPlaying = false; }
+	public void Play(){ }
+	public void Stop(){ }
 	public void PlayOneShot(AudioClip clip){ played.Add(clip.name); }
 }
 
